@@ -30,6 +30,8 @@ namespace OneManHeist
                 return Vector2.zero;
             }
 
+            // Read every touch, so that one that began after the tracked one can still take over.
+            Vector2 direction = Vector2.zero;
             for (int i = 0; i < Input.touchCount; i++)
             {
                 Touch touch = Input.GetTouch(i);
@@ -47,16 +49,15 @@ namespace OneManHeist
                 if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
                 {
                     fingerId = -1;
-                    return Vector2.zero;
+                    continue;
                 }
 
                 Vector2 drag = touch.position - origin;
                 // 12-pixel dead zone; full speed at a 140-pixel drag, e.g. 70 pixels right gives
                 // (0.5, 0).
-                if (drag.magnitude < 12f) return Vector2.zero;
-                return Vector2.ClampMagnitude(drag / 140f, 1f);
+                direction = drag.magnitude < 12f ? Vector2.zero : Vector2.ClampMagnitude(drag / 140f, 1f);
             }
-            return Vector2.zero;
+            return direction;
         }
 
         static bool IsOverUI(int fingerId)
