@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace OneManHeist
@@ -33,8 +34,8 @@ namespace OneManHeist
     public class GhostRecording
     {
         public int FrameCount => positions.Count;
-        public System.Collections.Generic.List<Vector3> positions = new System.Collections.Generic.List<Vector3>();
-        public System.Collections.Generic.List<Quaternion> rotations = new System.Collections.Generic.List<Quaternion>();
+        public List<Vector3> positions = new List<Vector3>();
+        public List<Quaternion> rotations = new List<Quaternion>();
 
         /// <summary>
         /// The only writer of both lists, keeping them the same length; FrameCount counts positions

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace OneManHeist
@@ -10,7 +11,7 @@ namespace OneManHeist
         public GhostRecorder recorder;
         public Vector3 startPoint;
         public Func<int, GameObject> ghostFactory;
-        public System.Collections.Generic.List<IResettable> resettables = new System.Collections.Generic.List<IResettable>();
+        public List<IResettable> resettables = new List<IResettable>();
     }
 
     /// <summary>

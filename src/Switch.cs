@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace OneManHeist
@@ -17,8 +18,7 @@ namespace OneManHeist
         /// A set, so each activator counts once and the door stays open until all have left, e.g.
         /// while a ghost stays after the player steps off.
         /// </summary>
-        readonly System.Collections.Generic.HashSet<SwitchActivator> occupants
-            = new System.Collections.Generic.HashSet<SwitchActivator>();
+        readonly HashSet<SwitchActivator> occupants = new HashSet<SwitchActivator>();
 
         public bool Pressed => occupants.Count > 0;
 
