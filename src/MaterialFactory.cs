@@ -30,7 +30,7 @@ namespace OneManHeist
             if (shader == null) shader = Shader.Find("Sprites/Default");
             var mat = new Material(shader);
             // Setting _Mode alone does not switch Standard to transparent; blend factors, ZWrite,
-            // keywords and the 3000 Transparent queue are set by hand too.
+            // keywords and the Transparent render queue are set by hand too.
             if (mat.HasProperty("_Mode")) mat.SetFloat("_Mode", 3); // Standard: Transparent
             if (mat.HasProperty("_SrcBlend")) mat.SetInt("_SrcBlend", (int)UnityEngine.Rendering.BlendMode.SrcAlpha);
             if (mat.HasProperty("_DstBlend")) mat.SetInt("_DstBlend", (int)UnityEngine.Rendering.BlendMode.OneMinusSrcAlpha);
@@ -38,7 +38,7 @@ namespace OneManHeist
             mat.DisableKeyword("_ALPHATEST_ON");
             mat.EnableKeyword("_ALPHABLEND_ON");
             mat.DisableKeyword("_ALPHAPREMULTIPLY_ON");
-            mat.renderQueue = 3000;
+            mat.renderQueue = (int)UnityEngine.Rendering.RenderQueue.Transparent;
             if (mat.HasProperty("_Surface")) mat.SetFloat("_Surface", 1f); // Lit: Transparent
             if (mat.HasProperty("_Blend")) mat.SetFloat("_Blend", 0f);
             if (mat.HasProperty("_BaseColor")) mat.SetColor("_BaseColor", c);

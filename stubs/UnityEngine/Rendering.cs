@@ -101,4 +101,6 @@ namespace UnityEngine
 namespace UnityEngine.Rendering
 {
     public enum BlendMode { SrcAlpha = 5, OneMinusSrcAlpha = 10 }
+
+    public enum RenderQueue { Transparent = 3000 }
 }
