@@ -7,24 +7,24 @@ namespace OneManHeist
     public class GhostRecorder : MonoBehaviour
     {
         public GhostRecording Recording { get; private set; } = new GhostRecording();
-        bool recording;
+        bool isRecording;
 
         public void StartRecording()
         {
             // A new object rather than a cleared list, so a recording GameManager already kept as
             // a ghost stays intact.
             Recording = new GhostRecording();
-            recording = true;
+            isRecording = true;
         }
 
         public void StopRecording()
         {
-            recording = false;
+            isRecording = false;
         }
 
         void FixedUpdate()
         {
-            if (!recording) return;
+            if (!isRecording) return;
             Recording.Add(transform.position, transform.rotation);
         }
     }
